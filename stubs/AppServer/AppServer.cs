@@ -41,10 +41,11 @@ namespace AppServer
 		// Logs the call, refuses it before login and returns the text joining its arguments.
 		string Call(string operation, params object[] args)
 		{
-			Console.WriteLine(operation + " " + Join(args));
+			string text = Join(args);
+			Console.WriteLine(operation + " " + text);
 			if (user == null)
 				throw new FaultException(operation + ": the session has not logged in");
-			return Join(args);
+			return text;
 		}
 
 		string Provider(string operation, string providerName, params object[] args)
