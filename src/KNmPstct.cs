@@ -526,16 +526,14 @@ namespace KNmPstctBD
 
         /// <summary>
         /// Reconnects to the endpoint saved by the last Set_Appserver and replays the login data
-        /// saved by the last ProgramLogin; a login result of 1 is raised as a COM error carrying
-        /// the service's error text.
+        /// saved by the last ProgramLogin; a login result of 1, or of 0 with an error text (a
+        /// communication or timeout failure), is raised as a COM error carrying that text.
         /// </summary>
         private void InicializaServer()
         {
             Set_Appserver(g_valueA, g_valueB);
-            // If this login gets a communication or timeout failure, ProgramLogin returns 0
-            // instead of throwing, so the retried call goes ahead on a channel that may not be
-            // logged in.
-            if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            int tLogin = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
+            if (tLogin == 1 || (tLogin == 0 && !string.IsNullOrEmpty(g_Txterror)))
             {
                 throw new COMException(g_Txterror);
             }
@@ -546,8 +544,10 @@ namespace KNmPstctBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // Every call to Set_Appserver creates a new channel; the previous channel is not
-            // closed here.
+            // Every call to Set_Appserver creates a new channel; the previous one is aborted, as
+            // it may be broken and Close would wait on it.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ValreviaDiscovery.ServiceWrapper<ServiceReference.IKNmPstctWCF>(valueA, valueB).Channel;
 		}
 
