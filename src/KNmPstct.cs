@@ -26,7 +26,7 @@ namespace KNmPstctBD
 
 		#region IAppServer Members
 
-		private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+		private string InactivityMessage = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
 		public Object AS_ApplyUpdates(string ProviderName, Object Delta, int MaxErrors, out int ErrorCount, ref Object OwnerData)
 		{
@@ -158,7 +158,7 @@ namespace KNmPstctBD
 			catch (TimeoutException e)
 			{
 				// Timeouts here are not retried; the caller gets the inactivity message.
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -183,7 +183,7 @@ namespace KNmPstctBD
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -208,7 +208,7 @@ namespace KNmPstctBD
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -233,7 +233,7 @@ namespace KNmPstctBD
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -259,7 +259,7 @@ namespace KNmPstctBD
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -336,11 +336,11 @@ namespace KNmPstctBD
 			{
 				// Generic does not reconnect on communication failure; the caller gets the
 				// inactivity message.
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -360,11 +360,11 @@ namespace KNmPstctBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -384,11 +384,11 @@ namespace KNmPstctBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -411,11 +411,11 @@ namespace KNmPstctBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -437,11 +437,11 @@ namespace KNmPstctBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception e)
 			{
@@ -462,11 +462,11 @@ namespace KNmPstctBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (TimeoutException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + InactivityMessage);
 			}
 			catch (Exception e)
 			{
