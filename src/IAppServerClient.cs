@@ -21,7 +21,7 @@ namespace KNmPstctBD
 		/// Must be called before any other member, since every call goes through the channel this
 		/// creates.
 		/// </summary>
-		void Set_Appserver(string valueA, string valueB);
+		void Set_Appserver(string server, string port);
 		/// <summary>
 		/// The login input is also kept for automatic re-login after a connection failure.
 		/// </summary>

@@ -521,8 +521,8 @@ namespace KNmPstctBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_server;
+        string g_port;
 
         /// <summary>
         /// Reconnects to the endpoint saved by the last Set_Appserver and replays the login data
@@ -531,7 +531,7 @@ namespace KNmPstctBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_server, g_port);
             int tLogin = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
             if (tLogin == 1 || (tLogin == 0 && !string.IsNullOrEmpty(g_Txterror)))
             {
@@ -539,16 +539,16 @@ namespace KNmPstctBD
             }
         }
 
-		public void Set_Appserver(string valueA, string valueB)
+		public void Set_Appserver(string server, string port)
 		{
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_server = server;
+            g_port = port;
 
             // Every call to Set_Appserver creates a new channel; the previous one is aborted, as
             // it may be broken and Close would wait on it.
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ValreviaDiscovery.ServiceWrapper<ServiceReference.IKNmPstctWCF>(valueA, valueB).Channel;
+            com = new ValreviaDiscovery.ServiceWrapper<ServiceReference.IKNmPstctWCF>(server, port).Channel;
 		}
 
 		private void OnChannelFaulted(object sender, EventArgs e)
