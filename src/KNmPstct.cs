@@ -87,10 +87,9 @@ namespace KNmPstctBD
 
 			// Coloco los parámetros en un arreglo de tipo objeto.
 			object[] rParams;
-			// The DBNull test can never be true here because DBNull was already replaced by an
-			// empty string; any non-array value, including that string, is wrapped as a
-			// one-element array.
-			if (Params is object[] && !(Params is DBNull))
+			// Any non-array value, including the empty string that replaced DBNull, is wrapped as
+			// a one-element array.
+			if (Params is object[])
 				rParams = (object[])Params;
 			else
 			{
@@ -278,9 +277,8 @@ namespace KNmPstctBD
 				// The raw login data is kept before the cast so that InicializaServer can replay
 				// the same login after a reconnect.
 				g_data_in = p_data_in;
-				object[] rDataIn = (object[])p_data_in;
 				object[] rDataOut;
-				int tReturn = com.ProgramLogin(rDataIn, out rDataOut, out p_txtError);
+				int tReturn = com.ProgramLogin((object[])p_data_in, out rDataOut, out p_txtError);
 				p_data_out = rDataOut;
 				return tReturn;
 			}
@@ -400,9 +398,8 @@ namespace KNmPstctBD
 		{
 			try
 			{
-				object[] rPrograma = (object[])pArrPrograma;
 				object[] rDataOut;
-				com.BuscarPathProgramaArreglo(rPrograma, pStParams, pStTipUsua, pStCodUsua, out rDataOut);
+				com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out rDataOut);
 				pDataOUT = rDataOut;
 			}
 			catch (FaultException e)
@@ -427,9 +424,7 @@ namespace KNmPstctBD
 		{
 			try
 			{
-				object[] rParams = (object[])pDataIN;
-				int tReturn = com.GenerarRMT(rParams);
-				return tReturn;
+				return com.GenerarRMT((object[])pDataIN);
 			}
 			catch (FaultException e)
 			{
@@ -453,8 +448,7 @@ namespace KNmPstctBD
 		{
 			try
 			{
-				object[] rParams = (object[])pDataIN;
-				com.AsignaEmpresa(rParams);
+				com.AsignaEmpresa((object[])pDataIN);
 			}
 			catch (FaultException e)
 			{
